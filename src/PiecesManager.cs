@@ -115,7 +115,7 @@ namespace Weltavex{
                     return _PieceDic [_LockedPieceList [index] [0]];
 				}
 				index++;
-                Debug.Log(index + ";" + (_LockedPieceList[index] != null));
+                Debug.Log(index + ";" + (index < count && _LockedPieceList[index] != null));
             }
 			return null;
 		}
@@ -248,7 +248,7 @@ namespace Weltavex{
 		/// 如果传入的key对应碎片存在然后尚未解锁
 		/// </summary>
 		/// <param name="pieceKey">Piece key.</param>
-		public static bool UnlockPiece(string pieceKey, bool byAD) {
+		public static bool UnlockPiece(string pieceKey, bool byAD = false) {
 			if (_PieceDic.ContainsKey (pieceKey)) {
 
 				GDEPieceData data = _PieceDic [pieceKey];

@@ -224,7 +224,7 @@ namespace UnityEngine
                 bool own = t.Assembly == typeof(Engine).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!own && (!f.IsPublic || (f.Attributes & FieldAttributes.NotSerialized) != 0)) continue;
+                    if (!own && (!f.IsPublic || f.IsDefined(typeof(NonSerializedAttribute)))) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

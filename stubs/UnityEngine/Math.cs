@@ -182,6 +182,17 @@ namespace UnityEngine
             }
         }
 
+        public static void RGBToHSV(Color c, out float h, out float s, out float v)
+        {
+            float max = Math.Max(c.r, Math.Max(c.g, c.b)), min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
+            v = max;
+            s = max > 0 ? d / max : 0;
+            if (d <= 0) h = 0;
+            else if (max == c.r) h = Mathf.Repeat((c.g - c.b) / d, 6) / 6;
+            else if (max == c.g) h = ((c.b - c.r) / d + 2) / 6;
+            else h = ((c.r - c.g) / d + 4) / 6;
+        }
+
         public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
         public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
         public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-5f;

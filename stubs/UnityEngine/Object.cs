@@ -78,6 +78,8 @@ namespace UnityEngine
                 _components[0] = rt;
                 return rt;
             }
+            // UI graphics require a RectTransform, as in Unity.
+            if (c is UI.Graphic && !(transform is RectTransform)) AddComponent(typeof(RectTransform));
             _components.Add(c);
             if (Engine.Loaded && activeInHierarchy) Engine.Activate(new List<Component> { c });
             return c;
@@ -131,6 +133,13 @@ namespace UnityEngine
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             list.AddRange(t.GetComponents<T>());
             foreach (Transform child in t) Collect(child, list, includeInactive);
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            var list = new List<T>();
+            for (var t = transform; t != null; t = t.parent) list.AddRange(t.GetComponents<T>());
+            return list.ToArray();
         }
 
         public T GetComponentInParent<T>()

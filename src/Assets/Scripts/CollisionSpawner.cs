@@ -287,7 +287,7 @@ public class CollisionSpawner : MonoBehaviour {
 			_spawnTextFlag = Random.Range(0f, 1f) < _currTextChance;
 
 			if (PiecesManager.UnlockedPieceList[0].Count == 0){
-				if (GameManager.CurrGameType == GameManager.GameTypeEnum.Classic){
+				if (GameManager.CurrGameType == GameManager.GameTypeEnum.Normal){
 					_spawnTextFlag = true;
 				}else{
 					_spawnTextFlag = false;

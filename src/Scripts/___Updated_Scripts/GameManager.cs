@@ -26,7 +26,15 @@ namespace Weltavex
             Normal,
             Zen,
             About,
-            TouchGuide
+            TouchGuide,
+            Null
+        }
+
+        public enum CharacterEnum
+        {
+            WOMAN,
+            MAN,
+            OTHER
         }
 
         [System.Serializable]
