@@ -161,9 +161,9 @@ namespace Weltavex
             spawner.guideCollisionArr = new[]
             {
                 new KTransform.SimpleTrans { pos = new Vector3(0, 2, 0), rot = Vector3.zero },
-                new KTransform.SimpleTrans { pos = new Vector3(0, -2, 0), rot = Vector3.zero },
+                new KTransform.SimpleTrans { pos = Vector3.zero, rot = Vector3.zero },
                 new KTransform.SimpleTrans { pos = Vector3.zero, rot = new Vector3(0, 0, 60) },
-                new KTransform.SimpleTrans { pos = Vector3.zero, rot = new Vector3(0, 0, -60) }
+                new KTransform.SimpleTrans { pos = Vector3.zero, rot = Vector3.zero }
             };
 
             var gapNormal = Obstacle<GapNormal>(1, PlaneCollision.collisionTypeEnum.Gap);
@@ -186,6 +186,7 @@ namespace Weltavex
             var holeRect = Obstacle<HoleRect>(4, PlaneCollision.collisionTypeEnum.Hole);
             holeRect.collisionArr = new[] { Part(holeRect, "Up", 0), Part(holeRect, "Down", 180) };
             holeRect.minDis = 0;
+            holeRect.disDiff = 3.2f;
             holeRect.moveIntervalMin = 0.5f;
             holeRect.moveIntervalMax = 1.5f;
             var holeRound = Obstacle<HoleRound>(5, PlaneCollision.collisionTypeEnum.Hole);
@@ -197,8 +198,9 @@ namespace Weltavex
             Box("Block", holeRound.hole, new Vector3(-11, 0, 0), new Vector3(20, 2, 1));
             var laserFixed = Obstacle<LaserFixed>(6, PlaneCollision.collisionTypeEnum.Laser);
             laserFixed.laser = Make("Laser", laserFixed.transform).transform;
-            laserFixed.scaleFactor = 1;
-            Box("Beam", laserFixed.laser, Vector3.zero, new Vector3(60, 1, 2));
+            laserFixed.scaleFactor = 1.5f;
+            Box("Beam", laserFixed.laser, new Vector3(0, 1.5f, 0), new Vector3(60, 1, 2));
+            Box("Beam", laserFixed.laser, new Vector3(0, -1.5f, 0), new Vector3(60, 1, 2));
             var laserRect = Obstacle<LaserRect>(7, PlaneCollision.collisionTypeEnum.Laser);
             laserRect.laserArr = new Transform[4];
             for (int i = 0; i < 4; i++)
@@ -210,7 +212,8 @@ namespace Weltavex
             var roller = Obstacle<Roller>(8, PlaneCollision.collisionTypeEnum.StickRoller);
             roller.pedestal = Make("Pedestal", roller.transform).transform;
             roller.speed = 90;
-            Box("Stick", roller.pedestal, Vector3.zero, new Vector3(60, 1, 2));
+            Box("Stick", roller.pedestal, new Vector3(16, 0, 0), new Vector3(29, 1, 2));
+            Box("Stick", roller.pedestal, new Vector3(-16, 0, 0), new Vector3(29, 1, 2));
             var wave = Obstacle<WaveUnit>(9, PlaneCollision.collisionTypeEnum.StickWave);
             wave.top = Part(wave, "Top", 0);
             wave.bottom = Part(wave, "Bottom", 180);
@@ -225,7 +228,7 @@ namespace Weltavex
                 Level("Gaps", new PlaneCollision[] { gapNormal, wave }, new PlaneCollision[] { gapDouble, gapCross }),
                 Level("Holes", new PlaneCollision[] { holeRound, holeRect }, new PlaneCollision[] { holeRect }),
                 Level("Lasers", new PlaneCollision[] { laserFixed, laserRect }, new PlaneCollision[] { laserRect, roller }),
-                Level("Mixed", all, new PlaneCollision[] { gapCross, roller })
+                Level("Mixed", new PlaneCollision[] { gapNormal, gapCross, holeRound, laserRect, roller, wave }, new PlaneCollision[] { gapDouble, holeRect })
             };
 
             var texts = Make("TextSpawner").AddComponent<TextSpawner>();
