@@ -26,6 +26,37 @@ namespace Weltavex.Tests
             return Out.ToString().Substring(start);
         }
 
+        // A saved game: a prefs file holding the given keys and values.
+        public static string Saved(params string[] pairs)
+        {
+            var values = new System.Collections.Generic.Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2)
+                values[pairs[i]] = pairs[i + 1];
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, System.Text.Json.JsonSerializer.Serialize(values));
+            return file;
+        }
+
+        // Prefs pairs marking pieces unlocked, e.g. Unlocked(1001, 1013) for the whole Void theme.
+        public static string[] Unlocked(int first, int last)
+        {
+            return Enumerable.Range(first, last - first + 1).SelectMany(k => new[] { k + "_IsUnlocked", "1" }).ToArray();
+        }
+
+        public static string[] Join(params string[][] parts) => parts.SelectMany(p => p).ToArray();
+
+        // Runs frames until the condition holds, at most the given seconds of game time; steers when asked.
+        public bool Until(System.Func<bool> condition, float seconds, bool fly = false)
+        {
+            for (int i = 0; i < seconds * 30 && !condition(); i++)
+            {
+                if (fly)
+                    Steer();
+                Engine.Frame();
+            }
+            return condition();
+        }
+
         // Starts the game as a returning player would: past the first-run hint.
         public static Play Started(string prefsFile = null, bool phone = false)
         {
