@@ -65,7 +65,7 @@ namespace Weltavex
             go.AddComponent<PlaneTrigger>();
             go.AddComponent<splineMove>().speed = 22;
             go.AddComponent<BoxCollider>().isTrigger = true;
-            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<Rigidbody>();
             plane.transform.position = plane.startPos;
             plane.rotationSpeed = -120;
             plane.yMoveSpeed = 6;

@@ -7,10 +7,8 @@ namespace SWS
     {
         public Transform[] waypoints;
 
-        public void Create(Transform[] waypoints, bool makeChildren = false)
+        public void Create(Transform[] waypoints, bool makeChildren)
         {
-            if (makeChildren)
-                foreach (var t in waypoints) t.parent = transform;
             this.waypoints = waypoints;
         }
     }

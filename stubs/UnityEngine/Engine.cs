@@ -183,7 +183,7 @@ namespace UnityEngine
             map[source] = go;
             foreach (var c in source._components)
             {
-                var copy = c is Transform && c.GetType() == typeof(Transform) ? go.transform : go.AddComponentQuiet(c.GetType());
+                var copy = c is Transform && c.GetType() == typeof(Transform) ? go.transform : go.Attach(c.GetType());
                 map[c] = copy;
             }
             var t = go.transform;
@@ -198,22 +198,6 @@ namespace UnityEngine
                 t._children.Add(cc.transform);
             }
             return go;
-        }
-
-        static Component AddComponentQuiet(this GameObject go, Type type)
-        {
-            var c = (Component)Activator.CreateInstance(type, true);
-            c._gameObject = go;
-            if (c is RectTransform rt)
-            {
-                rt.CopyFrom(go.transform);
-                go._components[0] = rt;
-            }
-            else
-            {
-                go._components.Add(c);
-            }
-            return c;
         }
 
         // Unity copies serialized (public) fields; a stand-in's own state is copied whole.

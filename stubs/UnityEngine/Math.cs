@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
@@ -229,9 +228,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random _Rng = new System.Random();
+        static readonly System.Random _Rng = new System.Random();
 
-        public static void InitState(int seed) { _Rng = new System.Random(seed); }
         public static int Range(int min, int max) => max <= min ? min : _Rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)_Rng.NextDouble() * (max - min);
     }

@@ -1,9 +1,7 @@
 // Stand-in for Unity's object model (Object, GameObject, Component, Behaviour, MonoBehaviour): plain, not the engine.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -68,20 +66,25 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            var c = Attach(type);
+            if (Engine.Loaded && activeInHierarchy && !(c is Transform)) Engine.Activate(new List<Component> { c });
+            return c;
+        }
+
+        internal Component Attach(Type type)
+        {
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
             if (c is RectTransform rt)
             {
                 // A UI object's RectTransform takes the plain Transform's place.
-                var old = transform;
-                rt.CopyFrom(old);
+                rt.CopyFrom(transform);
                 _components[0] = rt;
                 return rt;
             }
             // UI graphics require a RectTransform, as in Unity.
-            if (c is UI.Graphic && !(transform is RectTransform)) AddComponent(typeof(RectTransform));
+            if (c is UI.Graphic && !(transform is RectTransform)) Attach(typeof(RectTransform));
             _components.Add(c);
-            if (Engine.Loaded && activeInHierarchy) Engine.Activate(new List<Component> { c });
             return c;
         }
 
@@ -119,20 +122,6 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return default;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(transform, list, includeInactive);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(Transform t, List<T> list, bool includeInactive)
-        {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-            list.AddRange(t.GetComponents<T>());
-            foreach (Transform child in t) Collect(child, list, includeInactive);
         }
 
         public T[] GetComponentsInParent<T>()

@@ -92,9 +92,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public string state;
-
-        public void Play(string stateName) => state = stateName;
+        public void Play(string stateName) { }
     }
 
     public class GradientColorKey
@@ -132,13 +130,12 @@ namespace UnityEngine
 
         public Color startColor = Color.white;
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
 
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
 
-        public void Play() { isPlaying = true; particleCount = 1; }
+        public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void Clear() => particleCount = 0;
+        public void Clear() { }
 
         public struct ColorOverLifetimeModule
         {
@@ -169,13 +166,12 @@ namespace UnityEngine
         public float volume = 1;
         public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
 
         public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Collider : Component
@@ -200,7 +196,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic;
     }
 
     public class Collision

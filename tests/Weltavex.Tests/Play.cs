@@ -23,6 +23,7 @@ namespace Weltavex.Tests
             int start = Out.GetStringBuilder().Length;
             foreach (var line in lines)
                 _player.Do(line);
+            Xunit.Assert.Empty(Engine.Errors);
             return Out.ToString().Substring(start);
         }
 
