@@ -45,7 +45,10 @@ namespace Weltavex
                     Release();
                     break;
                 case "tilt":
-                    Input.gyro.attitude = Quaternion.Euler(Number(words[1]), 0, Number(words[2]));
+                    if (!Application.isMobilePlatform)
+                        _out.WriteLine("Cannot tilt: not a phone (start with --phone)");
+                    else
+                        Input.gyro.attitude = Quaternion.Euler(Number(words[1]), 0, Number(words[2]));
                     break;
                 case "run":
                     Engine.Run(Number(words[1]));

@@ -13,10 +13,5 @@ namespace VacuumShaders.CurvedWorld
 		{
 			_bend = bend;
 		}
-
-		public Vector2 GetBend()
-		{
-			return _bend;
-		}
 	}
 }
