@@ -34,14 +34,14 @@ namespace Weltavex.Tests
             var play = Play.Started(prefs);
             play.Do("click Start");
             var kinds = new System.Collections.Generic.HashSet<string>();
-            for (int i = 0; i < 40 * 30; i++)
+            for (int i = 0; i < 90 * 30; i++)
             {
                 play.Until(() => false, 1f / 30, true);
                 kinds.UnionWith(CollisionSpawner._spawnList.Select(c => c.GetType().Name));
             }
             Assert.True(kinds.Count >= 5, string.Join(",", kinds));
             int score = GameManager.Score;
-            Assert.True(score > 10);
+            Assert.True(score > 20);
             Assert.Equal(GameManager.GameStatusEnum.Gaming, GameManager.CurrStatus);
 
             play.Do("hold up");
