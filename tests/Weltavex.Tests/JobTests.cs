@@ -47,8 +47,8 @@ namespace Weltavex.Tests
             play.Do("hold up");
             Assert.True(play.Until(() => GameManager.CurrStatus == GameManager.GameStatusEnum.Ending, 10));
             float crashZ = PlaneController.Instance.transform.position.z;
-            play.Do("hold", "run 1");
-            Assert.True(PlaneController.Instance.transform.position.z < crashZ - 1);
+            play.Do("hold");
+            Assert.True(play.Until(() => GameManager.CurrStatus == GameManager.GameStatusEnum.Ending && PlaneController.Instance.transform.position.z < crashZ - 10, 10));
             Assert.True(play.Until(() => GameManager.CurrStatus == GameManager.GameStatusEnum.Idle, 10));
             play.Do("quit");
             Engine.ApplicationPause(true);
