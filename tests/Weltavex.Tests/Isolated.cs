@@ -17,7 +17,7 @@ namespace Weltavex.Tests
             var type = context.LoadFromAssemblyName(typeof(T).Assembly.GetName()).GetType(typeof(T).FullName);
             try
             {
-                type.GetMethod(method).Invoke(null, null);
+                type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             }
             catch (TargetInvocationException e)
             {

@@ -11,7 +11,7 @@ namespace Weltavex.Tests
         [Fact]
         public void Boot() => Isolated.Run<JobTests>(nameof(BootScene));
 
-        public static void BootScene()
+        internal static void BootScene()
         {
             var play = new Play(Play.Saved(Play.Join(Play.Unlocked(1101, 1101), new[] { "Theme", "1", "Voyage", "12.5" })));
             string screen = play.Do("screen");
@@ -28,7 +28,7 @@ namespace Weltavex.Tests
         [Fact]
         public void NormalRound() => Isolated.Run<JobTests>(nameof(NormalRoundScene));
 
-        public static void NormalRoundScene()
+        internal static void NormalRoundScene()
         {
             string prefs = Play.Saved("TouchGuideFlag", "1");
             var play = Play.Started(prefs);
@@ -62,7 +62,7 @@ namespace Weltavex.Tests
         [Fact]
         public void TouchGuide() => Isolated.Run<JobTests>(nameof(TouchGuideScene));
 
-        public static void TouchGuideScene()
+        internal static void TouchGuideScene()
         {
             var play = Play.Started();
             Assert.Equal(InputManager.inputTypeEnum.Touch, InputManager.InputType);
@@ -77,7 +77,7 @@ namespace Weltavex.Tests
         [Fact]
         public void Pieces() => Isolated.Run<JobTests>(nameof(PiecesScene));
 
-        public static void PiecesScene()
+        internal static void PiecesScene()
         {
             var play = Play.Started(Play.Saved(Play.Join(Play.Unlocked(1001, 1013), new[] { "TouchGuideFlag", "1", "CurrNoGuaranteeCount", "5" })));
             Assert.Equal(0, GameManager.LastUnlockedThemeIndex);
@@ -96,7 +96,7 @@ namespace Weltavex.Tests
         [Fact]
         public void PostcardBook() => Isolated.Run<JobTests>(nameof(PostcardBookScene));
 
-        public static void PostcardBookScene()
+        internal static void PostcardBookScene()
         {
             string prefs = Play.Saved(Play.Join(Play.Unlocked(1001, 1003), Play.Unlocked(1101, 1101), new[] { "1001_IsRead", "1" }));
             var play = Play.Started(prefs);
@@ -120,7 +120,7 @@ namespace Weltavex.Tests
         [Fact]
         public void ThemeSwipe() => Isolated.Run<JobTests>(nameof(ThemeSwipeScene));
 
-        public static void ThemeSwipeScene()
+        internal static void ThemeSwipeScene()
         {
             var play = Play.Started(Play.Saved(Play.Join(Play.Unlocked(1101, 1101), Play.Unlocked(1201, 1201))));
             var voidColor = Camera.main.backgroundColor;
@@ -140,7 +140,7 @@ namespace Weltavex.Tests
         [Fact]
         public void Settings() => Isolated.Run<JobTests>(nameof(SettingsScene));
 
-        public static void SettingsScene()
+        internal static void SettingsScene()
         {
             string prefs = Play.Saved();
             var play = Play.Started(prefs, true);
@@ -159,7 +159,7 @@ namespace Weltavex.Tests
         [Fact]
         public void AboutRound() => Isolated.Run<JobTests>(nameof(AboutRoundScene));
 
-        public static void AboutRoundScene()
+        internal static void AboutRoundScene()
         {
             var play = Play.Started(Play.Saved(Play.Join(Play.Unlocked(1001, 1013), Play.Unlocked(1101, 1120), Play.Unlocked(1201, 1220), Play.Unlocked(1801, 1814))));
             Assert.True(PiecesManager.GameEndFlag);
@@ -176,7 +176,7 @@ namespace Weltavex.Tests
         [Fact]
         public void Zen() => Isolated.Run<JobTests>(nameof(ZenScene));
 
-        public static void ZenScene()
+        internal static void ZenScene()
         {
             var play = Play.Started();
             play.Do("click Zen", "run 1", "click Buy", "run 1", "click WeChatPay", "click ZenVideo");
@@ -202,7 +202,7 @@ namespace Weltavex.Tests
         [Fact]
         public void PauseResumeExit() => Isolated.Run<JobTests>(nameof(PauseResumeExitScene));
 
-        public static void PauseResumeExitScene()
+        internal static void PauseResumeExitScene()
         {
             var play = Play.Started(Play.Saved("TouchGuideFlag", "1"));
             play.Do("click Start", "run 1", "click Pause");
@@ -223,7 +223,7 @@ namespace Weltavex.Tests
         [Fact]
         public void Achievements() => Isolated.Run<JobTests>(nameof(AchievementsScene));
 
-        public static void AchievementsScene()
+        internal static void AchievementsScene()
         {
             var play = Play.Started();
             Assert.Contains("Signed in", play.Do("click Achievements"));
@@ -233,7 +233,7 @@ namespace Weltavex.Tests
         [Fact]
         public void PhoneSteering() => Isolated.Run<JobTests>(nameof(PhoneSteeringScene));
 
-        public static void PhoneSteeringScene()
+        internal static void PhoneSteeringScene()
         {
             var play = Play.Started(Play.Saved("TouchGuideFlag", "1"), true);
             play.Do("click Start", "drag 0.5 0.5", "run 0.5");

@@ -13,7 +13,7 @@ namespace Weltavex.Tests
         [Fact]
         public void PieceLists() => Isolated.Run<RuleTests>(nameof(PieceListsScene));
 
-        public static void PieceListsScene()
+        internal static void PieceListsScene()
         {
             new Play();
             Assert.Equal(3, PiecesManager.TitleToIndex(GameManager.ThemeEnum.EX));
@@ -39,14 +39,14 @@ namespace Weltavex.Tests
             Isolated.Run<RuleTests>(nameof(LastExPieceScene));
         }
 
-        public static void ThemesDoneAtBootScene()
+        internal static void ThemesDoneAtBootScene()
         {
             new Play(Play.Saved(Play.Join(_Themes, Play.Unlocked(1201, 1220))));
             Assert.True(PiecesManager.GameEndFlag);
             Assert.Equal("1801", PiecesManager.GetLocked().Key);
         }
 
-        public static void LastExPieceScene()
+        internal static void LastExPieceScene()
         {
             var play = new Play(Play.Saved(Play.Join(_Themes, Play.Unlocked(1201, 1219))));
             Assert.False(PiecesManager.GameEndFlag);
@@ -67,7 +67,7 @@ namespace Weltavex.Tests
         [Fact]
         public void LastPieceTurnsRoundIntoAbout() => Isolated.Run<RuleTests>(nameof(LastPieceScene));
 
-        public static void LastPieceScene()
+        internal static void LastPieceScene()
         {
             var play = Play.Started(Play.Saved(Play.Join(_Themes, Play.Unlocked(1201, 1219), new[] { "TouchGuideFlag", "1", "CurrNoGuaranteeCount", "5" })));
             play.Do("click Start");
@@ -83,7 +83,7 @@ namespace Weltavex.Tests
             Isolated.Run<RuleTests>(nameof(TwoThemesScene));
         }
 
-        public static void OnlyVoidScene()
+        internal static void OnlyVoidScene()
         {
             var play = Play.Started(Play.Saved("Theme", "1"));
             Assert.Equal(GameManager.ThemeEnum.Void, GameManager.CurrTheme);
@@ -91,7 +91,7 @@ namespace Weltavex.Tests
             Assert.Equal(GameManager.ThemeEnum.Void, GameManager.CurrTheme);
         }
 
-        public static void TwoThemesScene()
+        internal static void TwoThemesScene()
         {
             var play = Play.Started(Play.Saved(Play.Join(Play.Unlocked(1101, 1101), new[] { "Theme", "2" })));
             Assert.Equal(GameManager.ThemeEnum.Tunnel, GameManager.CurrTheme);
@@ -105,7 +105,7 @@ namespace Weltavex.Tests
         [Fact]
         public void RoundRecords() => Isolated.Run<RuleTests>(nameof(RoundRecordsScene));
 
-        public static void RoundRecordsScene()
+        internal static void RoundRecordsScene()
         {
             var play = Play.Started(Play.Saved("TouchGuideFlag", "1", "AverageScore", "10", "RoundNum", "3", "HighestScore", "50"));
             play.Do("click Start");
@@ -122,7 +122,7 @@ namespace Weltavex.Tests
         [Fact]
         public void TouchMaths() => Isolated.Run<RuleTests>(nameof(TouchMathsScene));
 
-        public static void TouchMathsScene()
+        internal static void TouchMathsScene()
         {
             new Play();
             float mid = 1080 * 0.4f, half = 1080 * 0.7f;
@@ -140,7 +140,7 @@ namespace Weltavex.Tests
         [Fact]
         public void YInverseKeys() => Isolated.Run<RuleTests>(nameof(YInverseKeysScene));
 
-        public static void YInverseKeysScene()
+        internal static void YInverseKeysScene()
         {
             var play = Play.Started(Play.Saved("TouchGuideFlag", "1", "YInverse", "1"));
             play.Do("click Start", "run 0.5");
@@ -156,7 +156,7 @@ namespace Weltavex.Tests
             Isolated.Run<RuleTests>(nameof(NoTextInFirstGuideScene));
         }
 
-        public static void GuaranteedTextScene()
+        internal static void GuaranteedTextScene()
         {
             string prefs = Play.Saved(Play.Join(Play.Unlocked(1001, 1001), new[] { "TouchGuideFlag", "1", "CurrNoGuaranteeCount", "5" }));
             var play = Play.Started(prefs);
@@ -165,7 +165,7 @@ namespace Weltavex.Tests
             Assert.Contains("\"CurrNoGuaranteeCount\":\"0\"", File.ReadAllText(prefs));
         }
 
-        public static void NoTextInFirstGuideScene()
+        internal static void NoTextInFirstGuideScene()
         {
             string prefs = Play.Saved("CurrNoGuaranteeCount", "5");
             var play = Play.Started(prefs);
@@ -184,7 +184,7 @@ namespace Weltavex.Tests
             Isolated.Run<RuleTests>(nameof(GyroNoGuideScene));
         }
 
-        public static void TouchGuideFlagScene()
+        internal static void TouchGuideFlagScene()
         {
             string prefs = Play.Saved();
             var play = Play.Started(prefs);
@@ -200,7 +200,7 @@ namespace Weltavex.Tests
             Assert.True(GameManager.ShowTouchGuide);
         }
 
-        public static void GyroNoGuideScene()
+        internal static void GyroNoGuideScene()
         {
             string prefs = Play.Saved("InputType", "2");
             var play = Play.Started(prefs, true);
