@@ -82,34 +82,30 @@ namespace Weltavex
             return null;
         }
 
-        private T Find<T>(string name) where T : Selectable
+        // The control of that name a touch can reach, or null after saying why none can.
+        private T Reach<T>(string name, string verb) where T : Selectable
         {
             var all = Engine.FindAll<T>().Where(s => s.name == name).ToList();
-            return all.FirstOrDefault(s => Refusal(s) == null) ?? all.FirstOrDefault();
+            var control = all.FirstOrDefault(s => Refusal(s) == null);
+            if (control == null)
+                _out.WriteLine("Cannot " + verb + " " + name + ": " + Refusal(all.FirstOrDefault()));
+            return control;
         }
 
         private void Click(string name)
         {
-            var button = Find<Button>(name);
-            var refusal = Refusal(button);
-            if (refusal != null)
-            {
-                _out.WriteLine("Cannot click " + name + ": " + refusal);
+            var button = Reach<Button>(name, "click");
+            if (button == null)
                 return;
-            }
             button.onClick.Invoke();
             Engine.Frame();
         }
 
         private void Toggle(string name)
         {
-            var toggle = Find<Toggle>(name);
-            var refusal = Refusal(toggle);
-            if (refusal != null)
-            {
-                _out.WriteLine("Cannot toggle " + name + ": " + refusal);
+            var toggle = Reach<Toggle>(name, "toggle");
+            if (toggle == null)
                 return;
-            }
             toggle.isOn = toggle.group != null || !toggle.isOn;
             Engine.Frame();
         }
