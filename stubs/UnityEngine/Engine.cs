@@ -38,6 +38,7 @@ namespace UnityEngine
                     Send(c, "Start");
                 }
             }
+            // Unity runs no fixed step while time stands still.
             if (Time.timeScale > 0)
             {
                 foreach (var c in Behaviours()) Send(c, "FixedUpdate");
@@ -150,15 +151,8 @@ namespace UnityEngine
         }
 
         #region Instantiate
-        internal static Object Clone(Object original, Transform parent, Action<Transform> place = null)
+        internal static Object Clone(Object original)
         {
-            if (!(original is Component) && !(original is GameObject))
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, null);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var source = original is Component oc ? oc.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var root = CloneObject(source, map);
@@ -168,12 +162,7 @@ namespace UnityEngine
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
             }
             root._activeSelf = false;
-            ChangeActivation(root, () =>
-            {
-                if (parent != null) root.transform.SetParent(parent, false);
-                place?.Invoke(root.transform);
-                root._activeSelf = source._activeSelf;
-            });
+            ChangeActivation(root, () => root._activeSelf = source._activeSelf);
             return map[original];
         }
 
@@ -216,7 +205,6 @@ namespace UnityEngine
 
         static object Remap(object value, Dictionary<Object, Object> map)
         {
-            if (map == null) return value;
             if (value is Object o) return map.TryGetValue(o, out var copy) ? copy : o;
             if (value is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
             {

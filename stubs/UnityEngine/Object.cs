@@ -12,16 +12,7 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent, t => { t.position = position; t.rotation = rotation; });
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
