@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float alpha = 1;
         public bool blocksRaycasts = true;
-        public bool interactable = true;
     }
 
     public class Canvas : Behaviour
@@ -36,7 +35,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke(T0 arg0) { foreach (var c in _calls.ToArray()) c(arg0); }
     }
 }
@@ -103,7 +101,7 @@ namespace UnityEngine.UI
             get => _isOn;
             set
             {
-                if (_isOn == value || (!value && _group != null && !_group.allowSwitchOff && _group._toggles.TrueForAll(t => t == this || !t._isOn))) return;
+                if (_isOn == value || (!value && _group != null && _group._toggles.TrueForAll(t => t == this || !t._isOn))) return;
                 _isOn = value;
                 if (value && _group != null)
                     foreach (var t in _group._toggles.ToArray())
@@ -118,8 +116,6 @@ namespace UnityEngine.UI
     public class ToggleGroup : MonoBehaviour
     {
         internal readonly List<Toggle> _toggles = new List<Toggle>();
-
-        public bool allowSwitchOff;
     }
 
     public class CanvasScaler : MonoBehaviour
