@@ -276,7 +276,7 @@ namespace Weltavex{
 
 					AddUnreadPiece (data);
 
-					if (index == GameManager.Instance.CFGArr.Length && _LockedPieceList [index].Count == 0) {
+					if (index == GameManager.Instance.CFGArr.Length - 1 && _LockedPieceList [index].Count == 0) {
 						_GameEndFlag = true;
 						KPlatformNew.RevealAchievement (KPlatformNew.AchievementEnum.Curtain);
 						KPlatformNew.RevealAchievement (KPlatformNew.AchievementEnum.Peace);

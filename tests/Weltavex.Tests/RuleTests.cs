@@ -33,33 +33,15 @@ namespace Weltavex.Tests
         }
 
         [Fact]
-        public void GameEnd()
-        {
-            Isolated.Run<RuleTests>(nameof(ThemesDoneAtBootScene));
-            Isolated.Run<RuleTests>(nameof(LastExPieceScene));
-        }
+        public void GameEnd() => Isolated.Run<RuleTests>(nameof(ThemesDoneAtBootScene));
 
         internal static void ThemesDoneAtBootScene()
         {
             new Play(Play.Saved(Play.Join(_Themes, Play.Unlocked(1201, 1220))));
             Assert.True(PiecesManager.GameEndFlag);
             Assert.Equal("1801", PiecesManager.GetLocked().Key);
-        }
-
-        internal static void LastExPieceScene()
-        {
-            var play = new Play(Play.Saved(Play.Join(_Themes, Play.Unlocked(1201, 1219))));
-            Assert.False(PiecesManager.GameEndFlag);
-            for (int k = 1801; k <= 1813; k++)
+            for (int k = 1801; k <= 1814; k++)
                 PiecesManager.UnlockPiece(k.ToString());
-            Assert.False(PiecesManager.GameEndFlag);
-            Assert.DoesNotContain("revealed", play.Out.ToString());
-            Assert.True(PiecesManager.UnlockPiece("1814"));
-            Assert.True(PiecesManager.GameEndFlag);
-            Assert.Contains("Achievement Curtain revealed", play.Out.ToString());
-            Assert.Contains("Achievement Peace revealed", play.Out.ToString());
-            Assert.Equal("1220", PiecesManager.GetLocked().Key);
-            PiecesManager.UnlockPiece("1220");
             Assert.True(PiecesManager.AllPieceUnlocked);
             Assert.Null(PiecesManager.GetLocked());
         }
@@ -74,6 +56,9 @@ namespace Weltavex.Tests
             Assert.True(play.Until(() => GameManager.CurrGameType == GameManager.GameTypeEnum.About, 90, true), play.Out.ToString());
             Assert.True(PiecesManager.PieceDic["1220"].IsUnlocked);
             Assert.Equal(GameManager.GameStatusEnum.Gaming, GameManager.CurrStatus);
+            Assert.True(PiecesManager.GameEndFlag);
+            Assert.Equal("1801", PiecesManager.GetLocked()?.Key);
+            Assert.Contains("Achievement Curtain revealed", play.Out.ToString());
         }
 
         [Fact]

@@ -8,6 +8,7 @@ namespace Weltavex
     {
         public bool flowFlag = true;
         public ParticleSystem particle;
+        public float characterSpacing = 0.3f;
         private Material _material;
         private TextMeshPro _TMPRO;
 
@@ -29,7 +30,7 @@ namespace Weltavex
             if (_dot > 0.5f)
             {
                 int length = _TMPRO.text.Length;
-                Vector3 startPos = new Vector3(-1.5f, 0, 0);
+                Vector3 startPos = new Vector3(-1.5f + length * characterSpacing, 0, 0);
                 if (_instance == null)
                 {
                     _instance = KPool.Spawn(particle, startPos, Quaternion.identity, transform);
