@@ -69,7 +69,9 @@ namespace Weltavex.Tests
             play.Do("click Start");
             Assert.True(GameManager.ShowTouchGuide);
             Assert.True(play.Until(() => GameWidget.Instance.hint.text == "Slide both fingers to fly up", 10));
-            Assert.True(play.Until(() => !GameManager.ShowTouchGuide, 40));
+            float roll = 0;
+            Assert.True(play.Until(() => { float z = PlaneController.Instance.transform.eulerAngles.z; roll = System.Math.Max(roll, Mathf.Min(z, 360 - z)); return !GameManager.ShowTouchGuide; }, 40));
+            Assert.True(roll > 30, "The guide's fingers did not roll the plane: " + roll);
             Assert.Equal(4, GameManager.Score);
             Assert.True(play.Until(() => GameWidget.Instance.hint.text == "Now fly on your own", 2));
         }
