@@ -204,8 +204,7 @@ namespace Weltavex{
             if (theme == GameManager.ThemeEnum.Null) {
                 theme = GameManager.CurrTheme;
             }
-            int int_theme = (int)theme;
-			return _UnlockedPieceList [int_theme].Count > 0;
+			return _UnlockedPieceList [(int)theme].Count > 0;
 		}
 
 		/// <summary>
@@ -317,12 +316,12 @@ namespace Weltavex{
 
 			for (int i = 0; i < _List.Count; i++) {
 
-				if (_List [i].TitleKey <= 8) {
+				if (_List [i].TitleKey <= (int)GameManager.ThemeEnum.EX) {
 					_PieceDic.Add (_List [i].Key, _List [i]);
 
                     int index = _List[i].TitleKey;
 
-                    if (index == 8) {
+                    if (index == (int)GameManager.ThemeEnum.EX) {
 						index = GameManager.Instance.CFGArr.Length;
 					} else {
 						PieceCount++;

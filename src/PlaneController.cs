@@ -167,7 +167,7 @@ namespace Weltavex {
                     _move.tween.fullPosition -= _rewindSpeed;
                 }
 
-                if ((_move.tween).fullPosition <= 0 || Time.realtimeSinceStartup - _rewindTS >= GameManager.Instance.endDuration) {
+                if (_move.tween.fullPosition <= 0 || Time.realtimeSinceStartup - _rewindTS >= GameManager.Instance.endDuration) {
                     _move.tween.fullPosition = 0;
                     RewindEnd();
                 }
@@ -296,20 +296,20 @@ namespace Weltavex {
         private void RewindCB(WSimpleBundle bundle) {
             _rewindFlag = true;
             if (_rewindShortFlag) {
-                (DOTween.To(
+                DOTween.To(
                     () => _move.tween.fullPosition,
                     x => _move.tween.fullPosition = x,
                     0,
                     rewindSpeedAccDuration
-                    ).SetUpdate(true)).SetEase(rewindSpeedAccEase);
+                    ).SetUpdate(true).SetEase(rewindSpeedAccEase);
             } else {
 
-                (DOTween.To(
+                DOTween.To(
                     () => _rewindSpeed,
                     x => _rewindSpeed = x,
                     rewindMaxSpeed,
                     rewindSpeedAccDuration
-                    ).SetUpdate(true)).SetEase(rewindSpeedAccEase);
+                    ).SetUpdate(true).SetEase(rewindSpeedAccEase);
 
             }
 

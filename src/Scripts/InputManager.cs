@@ -103,8 +103,8 @@ namespace Weltavex
         {
             Input.gyro.enabled = true;
             Input.gyro.updateInterval = 0.033f;
-            _InputType = (inputTypeEnum)PlayerPrefs.GetInt("InputType", 1);
-            _YInverse = PlayerPrefs.GetInt("YInverse", 0) == 1 ? true : false;
+            _InputType = (inputTypeEnum)PlayerPrefs.GetInt("InputType", (int)inputTypeEnum.Touch);
+            _YInverse = PlayerPrefs.GetInt("YInverse", 0) == 1;
             Init();
         }
 

@@ -78,15 +78,15 @@ namespace Weltavex {
       RefreshText(_yInverseText, InputManager.YInverse);
 
       switch (LocalizationManager.CurrentLanguageCode) {
-        case "en-US":
+        case GameManager.American_English:
           englishToggle.isOn = true;
           languageFg.localPosition = new Vector2(-xDistance1, 0);
           break;
-        case "zh-CN":
+        case GameManager.Simplified_Chinese:
           simpleToggle.isOn = true;
           languageFg.localPosition = Vector2.zero;
           break;
-        case "zh-TW":
+        case GameManager.Chinese_Traditional:
           traditionalToggle.isOn = true;
           languageFg.localPosition = new Vector2(xDistance1, 0);
           break;
@@ -124,7 +124,7 @@ namespace Weltavex {
 
     private void EnglishChecked(bool check) {
       if (check) {
-        LocalizationManager.CurrentLanguageCode = "en-US";
+        LocalizationManager.CurrentLanguageCode = GameManager.American_English;
         LanguageGroupRefresh();
         MoveFg(languageFg, -xDistance1);
       }
@@ -165,17 +165,17 @@ namespace Weltavex {
 
     private void LanguageGroupRefresh() {
       switch (LocalizationManager.CurrentLanguageCode) {
-        case "en-US":
+        case GameManager.American_English:
           RefreshText(_englishText, true);
           RefreshText(_simpleText, false);
           RefreshText(_traditionalText, false);
           break;
-        case "zh-CN":
+        case GameManager.Simplified_Chinese:
           RefreshText(_englishText, false);
           RefreshText(_simpleText, true);
           RefreshText(_traditionalText, false);
           break;
-        case "zh-TW":
+        case GameManager.Chinese_Traditional:
           RefreshText(_englishText, false);
           RefreshText(_simpleText, false);
           RefreshText(_traditionalText, true);
@@ -246,7 +246,7 @@ namespace Weltavex {
 
     private void SimpleChecked(bool check) {
       if (check) {
-        LocalizationManager.CurrentLanguageCode = "zh-CN";
+        LocalizationManager.CurrentLanguageCode = GameManager.Simplified_Chinese;
         LanguageGroupRefresh();
         MoveFg(languageFg, 0);
       }
@@ -262,7 +262,7 @@ namespace Weltavex {
 
     private void TranditionalChecked(bool check) {
       if (check) {
-        LocalizationManager.CurrentLanguageCode = "zh-TW";
+        LocalizationManager.CurrentLanguageCode = GameManager.Chinese_Traditional;
         LanguageGroupRefresh();
         MoveFg(languageFg, xDistance1);
       }

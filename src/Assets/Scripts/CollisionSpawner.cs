@@ -252,7 +252,7 @@ public class CollisionSpawner : MonoBehaviour {
 
 		if (collision != null ){
 				
-			collision = KPool.Spawn(collision, new Vector3(0, 0, posZ + _planeZ), Quaternion.identity) as PlaneCollision;
+			collision = KPool.Spawn(collision, new Vector3(0, 0, posZ + _planeZ), Quaternion.identity);
 			Vector3 pos = collision.transform.up*dirY;
 
 			if (Random.Range(0,2) == 0){

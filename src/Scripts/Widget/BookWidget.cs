@@ -68,7 +68,7 @@ namespace Weltavex
       AudioManager.PlayBookClose();
 
       var i = (int)_theme;
-      if (i == 8)
+      if (i == (int)GameManager.ThemeEnum.EX)
       {
         i = bookmarkList.Count - 1;
       }
@@ -114,7 +114,7 @@ namespace Weltavex
 
       ChangeTheme();
 
-      if (LocalizationManager.CurrentLanguageCode.Equals("en-US"))  // Text格式
+      if (LocalizationManager.CurrentLanguageCode.Equals(GameManager.American_English))  // Text格式
       {
         summaryText.fontSize = 28;
         content1Text.fontSize = 25;
@@ -156,9 +156,9 @@ namespace Weltavex
         {
           if (PiecesManager.UnlockedPieceList[i].Count > 0)
           {
-            button.onClick.AddListener(delegate { ButtonClickCallback(8); });
+            button.onClick.AddListener(delegate { ButtonClickCallback((int)GameManager.ThemeEnum.EX); });
 
-            if (_lastThemeIndex != 8)
+            if (_lastThemeIndex != (int)GameManager.ThemeEnum.EX)
             {
               book.alpha = 1;
             }
@@ -231,17 +231,17 @@ namespace Weltavex
 
       switch (LocalizationManager.CurrentLanguageCode)
       {
-        case "en-US":
+        case GameManager.American_English:
           content1Text.text = data.EnglishContent1;
           content2Text.text = data.EnglishContent2;
           summaryText.text = data.EnglishSummary;
           break;
-        case "zh-CN":
+        case GameManager.Simplified_Chinese:
           content1Text.text = "　　" + data.ChineseContent1;
           content2Text.text = data.ChineseContent2;
           summaryText.text = data.ChineseSummary;
           break;
-        case "zh-TW":
+        case GameManager.Chinese_Traditional:
           content1Text.text = "　　" + data.TraditionalContent1;
           content2Text.text = data.TraditionalContent2;
           summaryText.text = data.TraditionalSummary;
@@ -292,7 +292,7 @@ namespace Weltavex
       BookmarkRefresh();
 
       var i = (int)_theme;
-      if (i == 8)
+      if (i == (int)GameManager.ThemeEnum.EX)
       {
         i = bookmarkList.Count - 1;
       }

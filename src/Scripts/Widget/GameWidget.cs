@@ -1,4 +1,3 @@
-using System;
 using DG.Tweening;
 using I2.Loc;
 using UnityEngine;
@@ -168,7 +167,7 @@ namespace Weltavex
         axisY = -axisY;
       }
 
-      if (Mathf.Abs(angleZ / (float)Math.PI) > Mathf.Abs(axisY))
+      if (Mathf.Abs(angleZ / Mathf.PI) > Mathf.Abs(axisY))
       {
         if (angleZ > 0)
         {

@@ -141,7 +141,7 @@ namespace Weltavex {
             var c = Color.Lerp(define.limit1, define.limit2, UnityEngine.Random.Range(0f, 1f));
             var hsv = KUtils.RGBToHSV(c);
 
-            if (seed != 7) {
+            if (seed != (int)ColorTypeEnum.white) {
                 hsv.y = Mathf.Lerp(define.saturationHigh, define.saturationLow, UnityEngine.Random.Range(0f, 1f));
             }
 
