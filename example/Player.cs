@@ -180,7 +180,7 @@ namespace Weltavex
             _out.WriteLine("Plane at " + plane.position + ", roll " + plane.eulerAngles.z.ToString("F0"));
             foreach (var t in Engine.FindAll<FlowText>().Where(t => t.gameObject.activeInHierarchy && t.transform.position.z > plane.position.z))
                 _out.WriteLine("Text " + (t.transform.position.z - plane.position.z).ToString("F1") + " ahead: " + t.TMPRO.text);
-            foreach (var c in CollisionSpawner._spawnList.Where(c => c.transform.position.z > plane.position.z).Take(3))
+            foreach (var c in CollisionSpawner.SpawnList.Where(c => c.transform.position.z > plane.position.z).Take(3))
             {
                 _out.WriteLine("Ahead " + (c.transform.position.z - plane.position.z).ToString("F1") + ": " + c.GetType().Name +
                     " at " + (Vector2)c.transform.position + ", roll " + c.transform.eulerAngles.z.ToString("F0"));

@@ -151,13 +151,13 @@ namespace Weltavex{
 
 			List<string> list = new List<string> ();
 
-			List<GDEPieceData> _List = GDEDataManager.GetAllItems<GDEPieceData> ();
+			List<GDEPieceData> allPieces = GDEDataManager.GetAllItems<GDEPieceData> ();
 
 
-            for (int i = 0; i< _List.Count; i++) {
-				if ((int)theme == _List[i].TitleKey) {
-					if (needUnlocked && _List[i].IsUnlocked || !needUnlocked) {
-						list.Add (_List [i].Key);
+            for (int i = 0; i< allPieces.Count; i++) {
+				if ((int)theme == allPieces[i].TitleKey) {
+					if (needUnlocked && allPieces[i].IsUnlocked || !needUnlocked) {
+						list.Add (allPieces [i].Key);
 					}	
 				}
 			}
@@ -300,9 +300,9 @@ namespace Weltavex{
 			GDEDataManager.Init ("gde_data", false);
 
 			// 查看是否有数据。。。
-			List<GDEPieceData> _List = GDEDataManager.GetAllItems<GDEPieceData> ();
+			List<GDEPieceData> allPieces = GDEDataManager.GetAllItems<GDEPieceData> ();
 
-			if (_List.Count == 0) {
+			if (allPieces.Count == 0) {
 				Debug.LogError ("数据为空！！");
 				return;
 			}
@@ -314,12 +314,12 @@ namespace Weltavex{
 				_UnlockedPieceList.Add (new List<string> ());
 			}
 
-			for (int i = 0; i < _List.Count; i++) {
+			for (int i = 0; i < allPieces.Count; i++) {
 
-				if (_List [i].TitleKey <= (int)GameManager.ThemeEnum.EX) {
-					_PieceDic.Add (_List [i].Key, _List [i]);
+				if (allPieces [i].TitleKey <= (int)GameManager.ThemeEnum.EX) {
+					_PieceDic.Add (allPieces [i].Key, allPieces [i]);
 
-                    int index = _List[i].TitleKey;
+                    int index = allPieces[i].TitleKey;
 
                     if (index == (int)GameManager.ThemeEnum.EX) {
 						index = GameManager.Instance.CFGArr.Length;
@@ -327,22 +327,22 @@ namespace Weltavex{
 						PieceCount++;
 					}
 
-					_PieceList [index].Add (_List [i].Key);
+					_PieceList [index].Add (allPieces [i].Key);
 
-					TestCheck (_List[i]);
+					TestCheck (allPieces[i]);
 
-					if (!_List [i].IsUnlocked) {
-						_LockedPieceList [index].Add (_List [i].Key);
+					if (!allPieces [i].IsUnlocked) {
+						_LockedPieceList [index].Add (allPieces [i].Key);
 					} else {
-						_UnlockedPieceList [index].Add (_List [i].Key);
+						_UnlockedPieceList [index].Add (allPieces [i].Key);
 
-						if (!_List [i].IsRead) {
-							AddUnreadPiece (_List [i]);
+						if (!allPieces [i].IsRead) {
+							AddUnreadPiece (allPieces [i]);
 						}
 					}
 
 				} else {
-					_AboutPieceList.Add (_List [i]);
+					_AboutPieceList.Add (allPieces [i]);
 				}
 			}
 

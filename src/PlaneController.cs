@@ -144,9 +144,9 @@ namespace Weltavex {
         private void Start() {
             Instance = this;
 
-            GameManager.GameStatusChange += GameStausChangeHandler;
+            GameManager.GameStatusChange += GameStatusChangeHandler;
 
-            RenderManager.ColorChange += ColorChangehandler;
+            RenderManager.ColorChange += ColorChangeHandler;
 
             BurstInstance = KPool.Spawn(burst);
             EndParticleInstance = KPool.Spawn(endParticle);
@@ -203,7 +203,7 @@ namespace Weltavex {
 
             return time;
         }
-        private void ColorChangehandler(Color color, float duration) {
+        private void ColorChangeHandler(Color color, float duration) {
             if (color != Color.black) {
                 if (tearsParticles != null && tearsParticles.Length > 0) {
                     for (int i = 0; i < tearsParticles.Length; i++) {
@@ -229,7 +229,7 @@ namespace Weltavex {
             }
         }
 
-        private void GameStausChangeHandler(GameManager.GameStatusEnum status) {
+        private void GameStatusChangeHandler(GameManager.GameStatusEnum status) {
             switch (status) {
                 case GameManager.GameStatusEnum.Idle:
                     if (tearsParticles != null && tearsParticles.Length > 0) {
@@ -267,24 +267,24 @@ namespace Weltavex {
 
             PathManager pathM = GameManager.Instance.GetComponent<PathManager>();
 
-            List<PlaneCollision> spawnList = CollisionSpawner._spawnList;
+            List<PlaneCollision> spawnList = CollisionSpawner.SpawnList;
 
-            Transform[] path2 = new Transform[CollisionSpawner.CurrCollisionIndex + 2];
+            Transform[] path = new Transform[CollisionSpawner.CurrCollisionIndex + 2];
 
 
-            path2[0] = startPoint;
+            path[0] = startPoint;
             for (int i = 0; i < CollisionSpawner.CurrCollisionIndex; i++) {
-                path2[i + 1] = spawnList[i].transform;
+                path[i + 1] = spawnList[i].transform;
 
             }
 
-            path2[CollisionSpawner.CurrCollisionIndex + 1] = endPoint;
+            path[CollisionSpawner.CurrCollisionIndex + 1] = endPoint;
 
 
             _rewindSpeed = 0;
 
 
-            pathM.Create(path2, false);
+            pathM.Create(path, false);
             _move.SetPath(pathM);
 
             _move.GoToWaypoint(CollisionSpawner.CurrCollisionIndex + 1);

@@ -260,7 +260,7 @@ namespace Weltavex {
       }
     }
 
-    private void TranditionalChecked(bool check) {
+    private void TraditionalChecked(bool check) {
       if (check) {
         LocalizationManager.CurrentLanguageCode = GameManager.Chinese_Traditional;
         LanguageGroupRefresh();
@@ -285,7 +285,7 @@ namespace Weltavex {
       yInverseToggle.onValueChanged.AddListener(YInverseChanged);
       englishToggle.onValueChanged.AddListener(EnglishChecked);
       simpleToggle.onValueChanged.AddListener(SimpleChecked);
-      traditionalToggle.onValueChanged.AddListener(TranditionalChecked);
+      traditionalToggle.onValueChanged.AddListener(TraditionalChecked);
 
       _gyroText = gyroToggle.GetComponentInChildren<Text>();
       _touchText = touchToggle.GetComponentInChildren<Text>();

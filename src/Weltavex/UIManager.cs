@@ -78,7 +78,7 @@ namespace Weltavex {
       uiMaterial.DOColor(color, "_TintColor", duration);
     }
 
-    private void GameStatuesChangeHandler(GameManager.GameStatusEnum status) {
+    private void GameStatusChangeHandler(GameManager.GameStatusEnum status) {
       switch (status) {
         case GameManager.GameStatusEnum.Idle:
           MainWidget.Instance.Open();
@@ -122,18 +122,18 @@ namespace Weltavex {
     }
 
     private void ScalerAdjust() {
-      float radio = (float)Screen.height / Screen.width;
-      if (radio < 0.563f) {
-        float factor = (0.563f - radio) / 0.063f;
+      float ratio = (float)Screen.height / Screen.width;
+      if (ratio < 0.563f) {
+        float factor = (0.563f - ratio) / 0.063f;
         Scaler.matchWidthOrHeight = Mathf.Lerp(0.5f, 1f, factor);
       } else {
-        float factor = (radio - 0.563f) / 0.187f;
+        float factor = (ratio - 0.563f) / 0.187f;
         Scaler.matchWidthOrHeight = Mathf.Lerp(0.5f, 0f, factor);
       }
       UIToScreenFactor = Canvas.scaleFactor;
       ScreenToUIFactor = 1 / Canvas.scaleFactor;
 
-      ObjectOnUIScale = Mathf.Log(10f * Screen.width / Screen.height, 10) - Mathf.Abs(radio - 0.563f);
+      ObjectOnUIScale = Mathf.Log(10f * Screen.width / Screen.height, 10) - Mathf.Abs(ratio - 0.563f);
     }
 
     private void SwipeCallback(WSwipeData data) {
@@ -150,7 +150,7 @@ namespace Weltavex {
 
     private void Awake() {
       Instance = this;
-      GameManager.GameStatusChange += GameStatuesChangeHandler;
+      GameManager.GameStatusChange += GameStatusChangeHandler;
       KQuality.QualityChangeEvent += QualityChangeHandler;
       RenderManager.ColorChange += ColorChangeHandler;
       Canvas = GetComponent<Canvas>();

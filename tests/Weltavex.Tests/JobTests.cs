@@ -37,7 +37,7 @@ namespace Weltavex.Tests
             for (int i = 0; i < 90 * 30; i++)
             {
                 play.Until(() => false, 1f / 30, true);
-                kinds.UnionWith(CollisionSpawner._spawnList.Select(c => c.GetType().Name));
+                kinds.UnionWith(CollisionSpawner.SpawnList.Select(c => c.GetType().Name));
             }
             Assert.True(kinds.Count >= 5, string.Join(",", kinds));
             int score = GameManager.Score;
@@ -172,7 +172,7 @@ namespace Weltavex.Tests
             Assert.Contains("EndAGame: Void About About", log);
             Assert.Contains("Achievement Curtain", log);
             Assert.Equal(12, PiecesManager.AboutPieceCount);
-            Assert.Empty(CollisionSpawner._spawnList);
+            Assert.Empty(CollisionSpawner.SpawnList);
         }
 
         [Fact]

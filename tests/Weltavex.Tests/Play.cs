@@ -80,7 +80,7 @@ namespace Weltavex.Tests
         {
             float x = 0, y = 0;
             var plane = PlaneController.Instance.transform;
-            var next = CollisionSpawner._spawnList.Find(c => c.transform.position.z > plane.position.z);
+            var next = CollisionSpawner.SpawnList.Find(c => c.transform.position.z > plane.position.z);
             if (GameManager.CurrStatus == GameManager.GameStatusEnum.Gaming && next != null)
             {
                 Vector2 v = next.transform.position - plane.position;

@@ -32,10 +32,10 @@ public class CollisionSpawner : MonoBehaviour {
 	public static CollisionSpawner Instance;
 	public float difficultMin;
 	public float difficultMax = 0.6f;
-	public static List<PlaneCollision> _spawnList = new List<PlaneCollision>();
+	public static List<PlaneCollision> SpawnList = new List<PlaneCollision>();
 	int _collisionIndex;
 	int _currBeatIndex;
-	int _currCollsionIndex;
+	int _currCollisionIndex;
 	int _currNoGuaranteeCount;
 	float _currTextChance;
 	float _currTime;
@@ -56,13 +56,13 @@ public class CollisionSpawner : MonoBehaviour {
 	int _currDifficultCount;
 
 	public static int CurrCollisionIndex {
-		get { return Instance._currCollsionIndex; }
+		get { return Instance._currCollisionIndex; }
 	}
 
 	public void RefreshCurrCollision(){
-		_currCollsionIndex++;
-		if (_currCollsionIndex < _spawnList.Count){
-			currCollision = _spawnList[_currCollsionIndex];
+		_currCollisionIndex++;
+		if (_currCollisionIndex < SpawnList.Count){
+			currCollision = SpawnList[_currCollisionIndex];
 		}
 	}
 
@@ -90,17 +90,17 @@ public class CollisionSpawner : MonoBehaviour {
 
 		collision.name = _collisionIndex + ";"+ _collisionCountIndex + ";" + _currBeatIndex +":"+AudioManager.MusicData.beatList[_currBeatIndex].time;
 
-		_spawnList.Add(collision);
+		SpawnList.Add(collision);
 		_collisionIndex++;
 	}
 
 	void DespawnCheck(){
-		for (int i = 0; i < _spawnList.Count; i++){
+		for (int i = 0; i < SpawnList.Count; i++){
 
-			_tempTrans = _spawnList[i].transform;
+			_tempTrans = SpawnList[i].transform;
 			if (_planeZ > _tempTrans.position.z + 100){
-				KPool.Despawn(_spawnList[i]);
-				_spawnList.Remove(_spawnList[i]);
+				KPool.Despawn(SpawnList[i]);
+				SpawnList.Remove(SpawnList[i]);
 				i--;
 			}
 		}
@@ -135,7 +135,7 @@ public class CollisionSpawner : MonoBehaviour {
 
 		_currTime = _timeForward;
 		_collisionIndex = 0;
-		_currCollsionIndex = 0;
+		_currCollisionIndex = 0;
 		currCollision = null;
 
 		LevelInit();
@@ -183,10 +183,10 @@ public class CollisionSpawner : MonoBehaviour {
 	void Reset(){
 		_timeForward = spawnZForward / PlaneController.Instance.gameZSpeed;
 		_lastRot = 0f;
-		for (int i = 0; i < _spawnList.Count; i++){
-			KPool.Despawn(_spawnList[i]);
+		for (int i = 0; i < SpawnList.Count; i++){
+			KPool.Despawn(SpawnList[i]);
 		}
-		_spawnList.Clear();
+		SpawnList.Clear();
 		_currTime = 0f;
 		_spawnTextFlag = false;
 		CollisionContainer.Instance.RefreshLevelList();
@@ -232,8 +232,8 @@ public class CollisionSpawner : MonoBehaviour {
 		_lastRot = rot;
 		Vector3 rot3 = new Vector3(0, 0, rot);
 
-		float HDic = Mathf.Lerp(centerDisLLimit,centerDisHLimit, factor);
-		float dirY = Random.Range(centerDisLLimit, HDic);
+		float centerDisH = Mathf.Lerp(centerDisLLimit,centerDisHLimit, factor);
+		float dirY = Random.Range(centerDisLLimit, centerDisH);
 		float topDownDis = Mathf.Lerp(topDownDisLLimit,topDownDisHLimit, factor);
 
 		PlaneCollision collision = null;

@@ -286,7 +286,7 @@ namespace Weltavex
 
     private void ChangeTheme()
     {
-      DataRrefresh();
+      DataRefresh();
       _lastPieceIndex = -1;
 
       BookmarkRefresh();
@@ -336,7 +336,7 @@ namespace Weltavex
       }
     }
 
-    private void DataRrefresh()
+    private void DataRefresh()
     {
       _currPieceList = PiecesManager.GetPiecesByTheme(_theme);
 
@@ -473,7 +473,7 @@ namespace Weltavex
 
           if (data.TitleKey == (int)_theme)
           {
-            DataRrefresh();
+            DataRefresh();
             PointRefresh();
             AudioManager.PlayPageTurn();
             BookRefresh();

@@ -108,12 +108,12 @@ namespace Weltavex {
             CurrColor = color;
         }
 
-        private void ChangeFog(float forStart, float fogEnd, float duration, Ease ease = Ease.OutQuad) {
+        private void ChangeFog(float fogStart, float fogEnd, float duration, Ease ease = Ease.OutQuad) {
             _fogStartTween.Kill(false);
             _fogEndTween.Kill(false);
 
             _fogStartTween = DOTween.To(() => RenderSettings.fogStartDistance, x => RenderSettings.fogStartDistance = x,
-                forStart, duration).SetUpdate(true).SetEase(ease);
+                fogStart, duration).SetUpdate(true).SetEase(ease);
             _fogEndTween = DOTween.To(() => RenderSettings.fogEndDistance, x => RenderSettings.fogEndDistance = x,
                 fogEnd, duration).SetUpdate(true).SetEase(ease);
         }

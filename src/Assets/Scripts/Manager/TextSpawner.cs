@@ -91,37 +91,37 @@ namespace Weltavex {
         }
 
         private void TextInit(FlowText text) {
-            GDEPieceData key = null;
+            GDEPieceData piece = null;
             switch (GameManager.CurrGameType) {
                 case GameManager.GameTypeEnum.Null:
                     break;
                 case GameManager.GameTypeEnum.Normal:
                 case GameManager.GameTypeEnum.TouchGuide:
                     _SpawnTextFlag = true;
-                    key = PiecesManager.GetLocked();
+                    piece = PiecesManager.GetLocked();
 
                     //已经放完 获取末尾title
-                    if (key == null) {
-                        key = PiecesManager.GetUnlocked();
+                    if (piece == null) {
+                        piece = PiecesManager.GetUnlocked();
                     }
-                    else if (key.Key.Equals(PiecesManager.LastPieceKey)) {
+                    else if (piece.Key.Equals(PiecesManager.LastPieceKey)) {
                         GameEndFlag = true;
                     }
 
                     break;
                 case GameManager.GameTypeEnum.About:
-                    key = PiecesManager.GetAbout(_aboutPieceIndex);
+                    piece = PiecesManager.GetAbout(_aboutPieceIndex);
 
                     _aboutPieceIndex++;
                     break;
                 case GameManager.GameTypeEnum.Zen:
-                    key = PiecesManager.GetUnlocked();
+                    piece = PiecesManager.GetUnlocked();
                     break;
                 default:
                     break;
             }
 
-            text.ChangeWords(key);
+            text.ChangeWords(piece);
         }
 
         private void Awake() {
