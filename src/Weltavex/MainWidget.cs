@@ -51,7 +51,7 @@ namespace Weltavex {
     }
 
     public void PostcardBtnRefresh() {
-      if (GameManager.CurrTheme == GameManager.ThemeEnum.Null && !PiecesManager.HavePiece(GameManager.ThemeEnum.Null)) {
+      if (!PiecesManager.HavePiece(GameManager.ThemeEnum.Null)) {
         bookIconBg.SetActive(false);
       } else {
         bookIconBg.SetActive(true);

@@ -66,6 +66,7 @@ namespace Weltavex.Tests
         {
             var play = Play.Started();
             Assert.Equal(InputManager.inputTypeEnum.Touch, InputManager.InputType);
+            Assert.Contains("Cannot click Postcard: hidden", play.Do("click Postcard"));
             play.Do("click Start");
             Assert.True(GameManager.ShowTouchGuide);
             Assert.True(play.Until(() => GameWidget.Instance.hint.text == "Slide both fingers to fly up", 10));
