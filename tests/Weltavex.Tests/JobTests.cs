@@ -34,12 +34,16 @@ namespace Weltavex.Tests
             var play = Play.Started(prefs);
             play.Do("click Start");
             var kinds = new System.Collections.Generic.HashSet<string>();
+            bool below = false;
             for (int i = 0; i < 90 * 30; i++)
             {
                 play.Until(() => false, 1f / 30, true);
                 kinds.UnionWith(CollisionSpawner.SpawnList.Select(c => c.GetType().Name));
+                below |= CollisionSpawner.SpawnList.Any(c => c.transform.position.y < 0);
             }
             Assert.True(kinds.Count >= 5, string.Join(",", kinds));
+            Assert.True(below, "No obstacle was placed below the tunnel's centre");
+            Assert.All(Engine.FindAll<WaveUnit>(), w => Assert.Equal(-w.top.localPosition.y, w.bottom.localPosition.y, 3));
             int score = GameManager.Score;
             Assert.True(score > 20);
             Assert.Equal(GameManager.GameStatusEnum.Gaming, GameManager.CurrStatus);
@@ -133,6 +137,8 @@ namespace Weltavex.Tests
             Assert.Equal(new[] { false, true, false }, backgrounds);
             Assert.NotEqual(voidColor, Camera.main.backgroundColor);
             Assert.Equal(RenderSettings.fogColor, Camera.main.backgroundColor);
+            play.Do("run 40");
+            Assert.InRange(Engine.FindAll<Transform>().Count(t => t.name.StartsWith("Ring") && t.gameObject.activeInHierarchy), 1, 9);
             play.Do("swipe left", "swipe left", "run 1");
             Assert.Equal(GameManager.ThemeEnum.Void, GameManager.CurrTheme);
             play.Do("swipe right", "run 1");
@@ -164,7 +170,7 @@ namespace Weltavex.Tests
 
         internal static void AboutRoundScene()
         {
-            var play = Play.Started(Play.Saved(Play.Join(Play.Unlocked(1001, 1013), Play.Unlocked(1101, 1120), Play.Unlocked(1201, 1220), Play.Unlocked(1801, 1814))));
+            var play = Play.Started(Play.Saved(Play.Join(Play.Unlocked(1001, 1013), Play.Unlocked(1101, 1120), Play.Unlocked(1201, 1220), Play.Unlocked(1801, 1814), new[] { "TouchGuideFlag", "1" })));
             Assert.True(PiecesManager.GameEndFlag);
             play.Do("click Settings", "run 1", "click About");
             Assert.Equal(GameManager.GameTypeEnum.About, GameManager.CurrGameType);
@@ -174,6 +180,18 @@ namespace Weltavex.Tests
             Assert.Contains("Achievement Curtain", log);
             Assert.Equal(12, PiecesManager.AboutPieceCount);
             Assert.Empty(CollisionSpawner.SpawnList);
+
+            // Left just after the last text, while the round's end is pending: the next round must not end as About.
+            Assert.True(play.Until(() => GameManager.CurrStatus == GameManager.GameStatusEnum.Idle, 10));
+            play.Do("click Settings", "run 1", "click About");
+            bool lastSeen = false;
+            Assert.True(play.Until(() => (lastSeen |= Engine.FindAll<FlowText>().Any(t => t.gameObject.activeInHierarchy && t.TMPRO.text == "About 12")) && Time.frameCount % 100 == 1 &&
+                Engine.FindAll<FlowText>().All(t => !t.gameObject.activeInHierarchy || t.transform.position.z < PlaneController.Instance.transform.position.z), 150));
+            play.Do("click Pause", "click Exit");
+            Assert.True(play.Until(() => GameManager.CurrStatus == GameManager.GameStatusEnum.Idle, 10));
+            play.Do("click Start", "run 15");
+            Assert.Equal(GameManager.GameStatusEnum.Gaming, GameManager.CurrStatus);
+            Assert.DoesNotContain("Normal About", play.Out.ToString());
         }
 
         [Fact]

@@ -253,11 +253,11 @@ public class CollisionSpawner : MonoBehaviour {
 		if (collision != null ){
 				
 			collision = KPool.Spawn(collision, new Vector3(0, 0, posZ + _planeZ), Quaternion.identity);
-			Vector3 pos = collision.transform.up*dirY;
 
 			if (Random.Range(0,2) == 0){
 				dirY *= -1;
 			}
+			Vector3 pos = collision.transform.up*dirY;
 
 			if(GameManager.ShowTouchGuide && _collisionIndex < guideCollisionArr.Length){
 				pos = guideCollisionArr[_collisionIndex].pos;

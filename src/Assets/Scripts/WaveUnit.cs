@@ -10,7 +10,7 @@ public class WaveUnit : PlaneCollision {
 
 	public override void Init(float centerDis, float halfY, float duration){
 		top.localPosition = new Vector3(0, halfY+minDis, 0);
-		bottom.localPosition = new Vector3(0, -halfY+minDis, 0);
+		bottom.localPosition = new Vector3(0, -halfY-minDis, 0);
 	}
 
 }

@@ -156,6 +156,7 @@ namespace Weltavex
         {
           if (PiecesManager.UnlockedPieceList[i].Count > 0)
           {
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(delegate { ButtonClickCallback((int)GameManager.ThemeEnum.EX); });
 
             if (_lastThemeIndex != (int)GameManager.ThemeEnum.EX)
@@ -174,6 +175,7 @@ namespace Weltavex
           if (i <= GameManager.LastUnlockedThemeIndex)
           {
             var temp = i;
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(delegate { ButtonClickCallback(temp); });
 
             if (_lastThemeIndex != i)

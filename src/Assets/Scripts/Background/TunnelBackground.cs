@@ -160,6 +160,11 @@ namespace Weltavex {
                     go.transform.parent = _ringParent;
                     _ringList.Add(go);
                     _ringSpawnZIndex += ringInterval;
+
+                    if (_ringList.Count > _listCapacity) {
+                        KPool.Despawn(_ringList[0]);
+                        _ringList.RemoveAt(0);
+                    }
                 }
 
                 if (ghostPlaneFlag && _planeZ + preSpawnDistance > _ghostSpawnZIndex &&

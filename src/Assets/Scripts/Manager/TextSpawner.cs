@@ -86,7 +86,7 @@ namespace Weltavex {
             }
 
             _SpawnTextFlag = false;
-            _aboutEndTimer = null;
+            WTimerManager.RemoveTimer(ref _aboutEndTimer);
             _aboutPieceIndex = 0;
         }
 

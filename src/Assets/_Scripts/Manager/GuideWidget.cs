@@ -84,7 +84,7 @@ namespace Weltavex
                 {
                     duration -= _currData.guideStrDuration[_currIndex - 1];
                 }
-                WTimerManager.AddTimer(duration, HideText, this, true, 1);
+                _timer = WTimerManager.AddTimer(duration, HideText, this, true, 1);
                 _currIndex++;
             }
         }
