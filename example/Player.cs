@@ -25,32 +25,32 @@ namespace Weltavex
                 return true;
             switch (words[0])
             {
-                case "click":
+                case "click" when words.Length > 1:
                     Click(words[1]);
                     break;
-                case "toggle":
+                case "toggle" when words.Length > 1:
                     Toggle(words[1]);
                     break;
-                case "swipe":
+                case "swipe" when words.Length > 1:
                     Swipe(words[1]);
                     break;
                 case "hold":
                     Input.SetAxis("Horizontal", words.Contains("left") ? -1 : words.Contains("right") ? 1 : 0);
                     Input.SetAxis("Vertical", words.Contains("up") ? 1 : words.Contains("down") ? -1 : 0);
                     break;
-                case "drag":
+                case "drag" when Numbers(words, 2):
                     Drag(Number(words[1]), Number(words[2]));
                     break;
                 case "release":
                     Release();
                     break;
-                case "tilt":
+                case "tilt" when Numbers(words, 2):
                     if (!Application.isMobilePlatform)
                         _out.WriteLine("Cannot tilt: not a phone (start with --phone)");
                     else
                         Input.gyro.attitude = Quaternion.Euler(Number(words[1]), 0, Number(words[2]));
                     break;
-                case "run":
+                case "run" when Numbers(words, 1):
                     Engine.Run(Number(words[1]));
                     break;
                 case "screen":
@@ -67,6 +67,10 @@ namespace Weltavex
         }
 
         private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+
+        // A command missing its numbers, or given words for them, gets the list of commands.
+        private static bool Numbers(string[] words, int count) =>
+            words.Length > count && words.Skip(1).Take(count).All(w => float.TryParse(w, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _));
 
         // A click reaches a button only where a real touch could: shown, interactable, not under a closed widget.
         private static string Refusal(Selectable s)

@@ -23,6 +23,7 @@ namespace Weltavex.Tests
             Assert.Contains("[HintText]", play.Do("screen"));
             play.Do("click HintOK", "run 1");
             Assert.DoesNotContain("[HintText]", play.Do("screen"));
+            Assert.Contains("Commands:", play.Do("click", "run x"));
         }
 
         [Fact]
