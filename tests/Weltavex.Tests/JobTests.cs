@@ -182,7 +182,7 @@ namespace Weltavex.Tests
             Assert.Equal(12, PiecesManager.AboutPieceCount);
             Assert.Empty(CollisionSpawner.SpawnList);
 
-            // Left just after the last text, while the round's end is pending: the next round must not end as About.
+            // Left on the frame after the spawner's every-100-frames check has set the end timer past the last text: the next round must not end as About.
             Assert.True(play.Until(() => GameManager.CurrStatus == GameManager.GameStatusEnum.Idle, 10));
             play.Do("click Settings", "run 1", "click About");
             bool lastSeen = false;
